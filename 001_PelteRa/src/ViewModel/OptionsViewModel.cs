@@ -1,0 +1,142 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows.Input;
+using PelteRa.View;
+
+namespace PelteRa.ViewModel
+{
+    internal class OptionsViewModel : INotifyPropertyChanged
+    {
+        public ObservableCollection<string> SensorTypes { get; private set; }
+        public ObservableCollection<string> Recipes { get; private set; }
+        public ObservableCollection<int> Layers { get; }
+        private string _selectedRecipe;
+        private string _selectedSensorType;
+        private int _selectedLayer;
+        private ICommand _closeCommand;
+        private const string RecipeFolder = @"C:\OblaRa\SDK Recipes\";
+        private readonly Dictionary<string, string> _recipes = new Dictionary<string, string>();
+        public OptionsView View;
+
+        /// <summary>
+        /// The recipe list must be loaded before the sensor type is set, because setting it filters
+        /// that list.
+        /// </summary>
+        public OptionsViewModel(int sensorType)
+        {
+            Recipes = new ObservableCollection<string>();
+            // Layer choices run from 1 to 9.
+            Layers = new ObservableCollection<int>{1,2,3,4,5,6,7,8,9 };
+            _selectedLayer = 1;
+            LoadRecipeList();
+            SelectedSensorType = sensorType.ToString();
+
+            View = new OptionsView { DataContext = this };
+        }
+
+        public string SelectedSensorType
+        {
+            get => _selectedSensorType;
+            set
+            {
+                _selectedSensorType = value;
+                Recipes = new ObservableCollection<string>(GetRecipes(_selectedSensorType));
+                OnPropertyChanged(nameof(SelectedSensorType));
+                OnPropertyChanged(nameof(Recipes));
+            }
+        }
+        public string SelectedRecipe
+        {
+            get => _selectedRecipe;
+            set
+            {
+                _selectedRecipe = value;
+                OnPropertyChanged(nameof(SelectedRecipe));
+            }
+        }
+        public int SelectedLayer
+        {
+            get => _selectedLayer;
+            set
+            {
+                _selectedLayer = value;
+                OnPropertyChanged(nameof(SelectedLayer));
+            }
+        }
+        public ICommand CloseCommand
+        {
+            get
+            {
+                return _closeCommand ?? (_closeCommand = new RelayCommand(param => OnClose(), param => true));
+            }
+        }
+
+        private void OnClose()
+        {
+            View.Close();
+        }
+
+        /// <summary>
+        /// Scans every file in the recipe folder for a "sensor_type" line and maps the file name
+        /// without extension to that numeric value.
+        /// </summary>
+        private void LoadRecipeList()
+        {
+            _recipes.Clear();
+            if (Directory.Exists(RecipeFolder))
+            {
+                var files = Directory.GetFiles(RecipeFolder);
+                foreach (var filename in files)
+                {
+                    var lines = File.ReadAllLines(filename);
+                    foreach (var line in lines)
+                    {
+                        if (line.Contains("\"sensor_type\":"))
+                        {
+                            var trimChars = new[] { ' ', ',' };
+                            var value = line.Trim();
+                            // The first 15 characters of the trimmed line are dropped, then spaces
+                            // and commas are trimmed, leaving the value text; a line of 15 or
+                            // fewer characters gives an empty string, which fails to parse.
+                            value = value.Length > 15 ? value.Substring(15).Trim(trimChars) : "";
+                            var result = int.TryParse(value, out int v);
+                            // Dictionary.Add throws if two files share a name without extension,
+                            // or if one file holds two matching lines.
+                            if (result)
+                                _recipes.Add(Path.GetFileNameWithoutExtension(filename), value);
+                        }
+                    }
+                }
+            }
+
+            // With no recipes found, SensorTypes is never assigned and stays null.
+            if (_recipes.Count == 0)
+                return;
+
+            SensorTypes = new ObservableCollection<string>(_recipes.Values.Distinct().ToList());
+            OnPropertyChanged(nameof(SensorTypes));
+        }
+
+        /// <summary>
+        /// Returns the names of recipes whose sensor type text equals the given value exactly; the
+        /// result is empty when nothing was loaded.
+        /// </summary>
+        private List<string> GetRecipes(string sensorType)
+        {
+            if ( _recipes.Count == 0 )
+                return new List<string>();
+            return _recipes.Where(recipe => recipe.Value == sensorType).ToDictionary(x => x.Key, x => x.Value).Keys.ToList();
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}
