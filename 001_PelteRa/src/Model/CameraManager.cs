@@ -3,7 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using FocalSpec.FsApiNet.Model;
+using OblaRa.FsApiNet.Model;
 
 namespace PelteRa.Model
 {

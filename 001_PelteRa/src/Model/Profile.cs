@@ -1,6 +1,6 @@
 using System;
-using FocalSpec.FsApiNet.Model;
-using static FocalSpec.FsApiNet.Model.FsApi;
+using OblaRa.FsApiNet.Model;
+using static OblaRa.FsApiNet.Model.FsApi;
 
 namespace PelteRa.Model
 {

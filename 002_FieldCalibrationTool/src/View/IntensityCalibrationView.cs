@@ -3,7 +3,7 @@ namespace FieldCalibrationTool.View
     using System;
     using System.Drawing;
     using System.Windows.Forms;
-    using FocalSpec.FsApiNet.Model;
+    using OblaRa.FsApiNet.Model;
 
     public partial class IntensityCalibrationView : Form
     {
