@@ -46,7 +46,7 @@ namespace FieldCalibrationTool.Presenter
 
             // The reports folder sits under the current working directory, so where it lands
             // depends on how the tool was launched.
-            pathReport = Directory.GetCurrentDirectory() + "\\Reports";
+            pathReport = Path.Combine(Directory.GetCurrentDirectory(), "Reports");
             Directory.CreateDirectory(pathReport);
 
             _camera = new FsApi();
@@ -155,7 +155,7 @@ namespace FieldCalibrationTool.Presenter
                 }
 
                 int sensorDataInFlash = 0;
-                status = _camera.GetParameter(cameraId, "sensor_data_in_flash", ref sensorDataInFlash);
+                status = _camera.GetParameter(cameraId, "sensor_data_in_flash", out sensorDataInFlash);
                 // The file names, sensor type and serial number are read only when
                 // sensor_data_in_flash is 1. Otherwise the previous values stay as they were.
                 if (status == CameraStatusCode.Success && sensorDataInFlash == 1)
@@ -192,7 +192,7 @@ namespace FieldCalibrationTool.Presenter
                         Properties.Settings.Default.xCalibFile = _xcalibrationFile;
                     }
 
-                    status = _camera.GetParameter(cameraId, "sensor_type", ref CalibrationResults.SensorType);
+                    status = _camera.GetParameter(cameraId, "sensor_type", out CalibrationResults.SensorType);
                     if (status != CameraStatusCode.Success)
                     {
                         return (status == CameraStatusCode.Success);
@@ -310,7 +310,7 @@ namespace FieldCalibrationTool.Presenter
                 // Drops the image from any earlier run so a failed capture does not leave a stale
                 // frame in the report.
                 CalibrationResults.ClearImage();
-                _camera.GetParameter(cameraId, "sensor_type", ref CalibrationResults.SensorType);
+                _camera.GetParameter(cameraId, "sensor_type", out CalibrationResults.SensorType);
                 _camera.SetFrameGrabberCallback(cameraId, FrameGrabberCallback);
 
                 //Special cases of sensor type that use 50 kHz instead of 20 kHz
@@ -330,8 +330,8 @@ namespace FieldCalibrationTool.Presenter
 
                 // The width and height read here set the exact frame size that the callback
                 // accepts.
-                _camera.GetParameter(cameraId, "image_width", ref CalibrationResults.CameraWidth);
-                _camera.GetParameter(cameraId, "image_height", ref CalibrationResults.CameraHeight);
+                _camera.GetParameter(cameraId, "image_width", out CalibrationResults.CameraWidth);
+                _camera.GetParameter(cameraId, "image_height", out CalibrationResults.CameraHeight);
 
                 // Reset so that no frame is accepted until the loop below opens the capture after
                 // a few ticks.
@@ -400,7 +400,7 @@ namespace FieldCalibrationTool.Presenter
             {
                 return;
             }
-            string csvfilename = pathReport + "\\" + reportparametersview.FileName;
+            string csvfilename = Path.Combine(pathReport, reportparametersview.FileName);
             // The serial number typed in the dialog replaces the one read from the sensor, both
             // for this report and for later ones.
             CalibrationResults.SerialNumber = reportparametersview.SerialNumber;
