@@ -43,7 +43,6 @@ namespace FieldCalibrationTool.Tests
                 Ui.Click(view, "buttonSave");
                 Assert.Equal("The calibration file " + file + " was saved successfully.", Ui.Message("Intensity Calibration"));
                 Assert.Equal(512, File.ReadAllLines(file).Length);
-                Ui.Click(view, "button1");
             }
         }
 
@@ -58,7 +57,6 @@ namespace FieldCalibrationTool.Tests
 
                 Ui.Click(view, "buttonSave");
                 Assert.Equal("Failed to save the calibration file: " + file + ".", Ui.Message("Intensity Calibration"));
-                Ui.Click(view, "button1");
             }
         }
 

@@ -83,6 +83,21 @@ namespace FieldCalibrationTool.Tests
         }
 
         [Fact]
+        public void CalibrationWithoutXFileShowsTheAbsoluteDeviations()
+        {
+            using (var ui = new Ui())
+            {
+                Ui.Click(ui.Main, "buttonStartCalibration");
+                Ui.Setup("Field calibration setup", ui.File("z.dat", "1"), "");
+                Ui.Until(() => Ui.Read(ui.Main, "textBoxResults").Contains("Maximum absolute deviation"), "no results");
+
+                var results = Ui.Read(ui.Main, "textBoxResults");
+                Assert.InRange(Value(results, "Average absolute deviation"), 0, 0.5);
+                Assert.DoesNotContain("Z correction", results);
+            }
+        }
+
+        [Fact]
         public void FailingStartSaysCalibrationFailed()
         {
             using (var ui = new Ui())

@@ -30,6 +30,10 @@ namespace FieldCalibrationTool.Tests
         /// </summary>
         public Ui(Action<Ui> answer = null)
         {
+            // The presenter of an earlier start saves the settings from its finalizer: it runs now,
+            // so that it does not write them at the same time as this start.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             // The tool loads FsApiNet.dll from the current folder, as when started from its own.
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             Directory.CreateDirectory(Folder);
@@ -40,9 +44,17 @@ namespace FieldCalibrationTool.Tests
             Main = Wait(f => f is MainView && f.Visible);
         }
 
+        /// <summary>
+        /// Closes what a test left open, the newest window first, then the main window.
+        /// </summary>
         public void Dispose()
         {
-            Main.BeginInvoke(new Action(Main.Close));
+            for (var open = OpenForms(); open.Length > 0; open = OpenForms())
+            {
+                var form = open.Last();
+                form.BeginInvoke(new Action(form.Close));
+                Until(() => !OpenForms().Contains(form), "window stays open");
+            }
             _thread.Join(TimeoutMs);
             Directory.Delete(Folder, true);
         }
@@ -63,7 +75,7 @@ namespace FieldCalibrationTool.Tests
             {
                 if (waited > TimeoutMs)
                 {
-                    throw new TimeoutException(what);
+                    throw new TimeoutException(what + ": " + string.Join(", ", OpenForms().Select(f => f.GetType().Name + " '" + f.Text + "' " + f.Visible)));
                 }
                 Thread.Sleep(50);
             }
@@ -117,6 +129,7 @@ namespace FieldCalibrationTool.Tests
             var box = Wait(caption);
             var text = On(box, () => (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
             ClickText(box, "OK");
+            Until(() => !OpenForms().Contains(box), "message stays open");
             return text;
         }
 
@@ -151,24 +164,27 @@ namespace FieldCalibrationTool.Tests
         public static void ChooseFolder(string folder)
         {
             var dialog = Wait("Browse For Folder");
-            On(dialog, () =>
+            // The tree fills its nodes as they expand, not always at once: the walk is tried again
+            // until every folder on the way is there.
+            Until(() => On(dialog, () =>
             {
                 var tree = All(dialog).OfType<TreeView>().Single();
                 var path = typeof(TreeNode).Assembly.GetType("System.Windows.Forms.FolderBrowserDialog+FBTreeNode").GetField("realPath", BindingFlags.Instance | BindingFlags.NonPublic);
-                Func<TreeNodeCollection, string, TreeNode> child = (nodes, wanted) =>
-                    nodes.Cast<TreeNode>().First(n => { n.Expand(); return (string)path.GetValue(n) == wanted; });
-                tree.Nodes[0].Expand();
-                var node = child(tree.Nodes[0].Nodes, "MyComputer://");
-                node = child(node.Nodes, "/");
+                Func<TreeNode, string, TreeNode> child = (parent, wanted) =>
+                {
+                    parent?.Expand();
+                    return parent?.Nodes.Cast<TreeNode>().FirstOrDefault(n => (string)path.GetValue(n) == wanted);
+                };
+                var node = child(child(tree.Nodes[0], "MyComputer://"), "/");
                 var real = "";
                 foreach (var part in folder.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     real += "/" + part;
-                    node = child(node.Nodes, real);
+                    node = child(node, real);
                 }
                 tree.SelectedNode = node;
-                return node;
-            });
+                return node != null;
+            }), "folder not found");
             ClickText(dialog, "OK");
         }
     }

@@ -81,6 +81,23 @@ namespace PelteRa.Tests
     }
 
     [Fact]
+    public void CloseStopsTheProfilesAndTheSdk()
+    {
+      Assert.True(_camera.InitializeCameras());
+      var id = _camera.CameraIds.Single();
+      _camera.StartGrabbing(id, 10, 1);
+      Receive(_camera, p => p.Length > 0);
+
+      _camera.Close();
+      var late = new ConcurrentQueue<Profile>();
+      _camera.OnProfileReceivedEvent += late.Enqueue;
+      Thread.Sleep(200);
+
+      Assert.Empty(late);
+      Assert.NotEqual(0, _camera.StartGrabbing(id, 0));
+    }
+
+    [Fact]
     public void ReloadingARecipeRestartsGrabbingWithItsLayers()
     {
       Assert.True(_camera.InitializeCameras());
