@@ -34,7 +34,7 @@ namespace FieldCalibrationTool.Tests
             Ui.Type(dialog, "textBoxFileName", name);
             Ui.Type(dialog, "textBoxSerialNumber", serialNumber);
             Ui.Click(dialog, "buttonOK");
-            Ui.Until(() => File.Exists(Path.Combine(Ui.Reports, name + ".GIF")), "no report");
+            Ui.Until(() => !dialog.Visible && File.Exists(Path.Combine(Ui.Reports, name + ".GIF")), "no report");
         }
 
         [Fact]

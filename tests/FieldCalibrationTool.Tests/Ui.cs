@@ -36,6 +36,11 @@ namespace FieldCalibrationTool.Tests
             GC.WaitForPendingFinalizers();
             // The tool loads FsApiNet.dll from the current folder, as when started from its own.
             Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
+            // Reports of earlier tests would pass for this one's.
+            if (Directory.Exists(Reports))
+            {
+                Directory.Delete(Reports, true);
+            }
             Directory.CreateDirectory(Folder);
             _thread = new Thread(() => typeof(MainView).Assembly.EntryPoint.Invoke(null, null)) { IsBackground = true };
             _thread.SetApartmentState(ApartmentState.STA);
@@ -164,16 +169,14 @@ namespace FieldCalibrationTool.Tests
         public static void ChooseFolder(string folder)
         {
             var dialog = Wait("Browse For Folder");
-            // The tree fills its nodes as they expand, not always at once: the walk is tried again
-            // until every folder on the way is there.
-            Until(() => On(dialog, () =>
+            On(dialog, () =>
             {
                 var tree = All(dialog).OfType<TreeView>().Single();
                 var path = typeof(TreeNode).Assembly.GetType("System.Windows.Forms.FolderBrowserDialog+FBTreeNode").GetField("realPath", BindingFlags.Instance | BindingFlags.NonPublic);
                 Func<TreeNode, string, TreeNode> child = (parent, wanted) =>
                 {
-                    parent?.Expand();
-                    return parent?.Nodes.Cast<TreeNode>().FirstOrDefault(n => (string)path.GetValue(n) == wanted);
+                    parent.Expand();
+                    return parent.Nodes.Cast<TreeNode>().First(n => (string)path.GetValue(n) == wanted);
                 };
                 var node = child(child(tree.Nodes[0], "MyComputer://"), "/");
                 var real = "";
@@ -183,8 +186,8 @@ namespace FieldCalibrationTool.Tests
                     node = child(node, real);
                 }
                 tree.SelectedNode = node;
-                return node != null;
-            }), "folder not found");
+                return node;
+            });
             ClickText(dialog, "OK");
         }
     }
