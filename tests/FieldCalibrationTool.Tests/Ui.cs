@@ -178,6 +178,9 @@ namespace FieldCalibrationTool.Tests
                     parent.Expand();
                     return parent.Nodes.Cast<TreeNode>().First(n => (string)path.GetValue(n) == wanted);
                 };
+                // Expanding a shown tree scrolls it, and Mono's X11 driver can wait for ever for the
+                // scroll's expose event; within an update the tree does not scroll.
+                tree.BeginUpdate();
                 var node = child(child(tree.Nodes[0], "MyComputer://"), "/");
                 var real = "";
                 foreach (var part in folder.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
@@ -185,6 +188,7 @@ namespace FieldCalibrationTool.Tests
                     real += "/" + part;
                     node = child(node, real);
                 }
+                tree.EndUpdate();
                 tree.SelectedNode = node;
                 return node;
             });
