@@ -358,47 +358,14 @@ namespace OblaRa.FsApiNet.Model
 
         public CameraStatusCode SetLineSortingOrder(string id, SortingOrder order) => Set(id, "sorting_order", (int)order);
 
-        public CameraStatusCode SetLineCallback(string id, int layer, LineCallback callback)
-        {
-            lock (_lock)
-            {
-                var status = Find(id, out var sensor);
-                if (status == CameraStatusCode.Ok)
-                {
-                    sensor.LineCallbacks[layer] = callback;
-                }
-                return status;
-            }
-        }
+        public CameraStatusCode SetLineCallback(string id, int layer, LineCallback callback) => WithSensor(id, sensor => sensor.LineCallbacks[layer] = callback);
 
-        public CameraStatusCode RemoveLineCallback(string id)
-        {
-            lock (_lock)
-            {
-                var status = Find(id, out var sensor);
-                if (status == CameraStatusCode.Ok)
-                {
-                    sensor.LineCallbacks.Clear();
-                }
-                return status;
-            }
-        }
+        public CameraStatusCode RemoveLineCallback(string id) => WithSensor(id, sensor => sensor.LineCallbacks.Clear());
 
         /// <summary>
         /// Raw frames are sent to this callback while grabbing with peak_enable 0.
         /// </summary>
-        public CameraStatusCode SetFrameGrabberCallback(string id, FrameCallback callback)
-        {
-            lock (_lock)
-            {
-                var status = Find(id, out var sensor);
-                if (status == CameraStatusCode.Ok)
-                {
-                    sensor.Frames = callback;
-                }
-                return status;
-            }
-        }
+        public CameraStatusCode SetFrameGrabberCallback(string id, FrameCallback callback) => WithSensor(id, sensor => sensor.Frames = callback);
 
         public CameraStatusCode StartGrabbing(string id)
         {
@@ -731,6 +698,19 @@ namespace OblaRa.FsApiNet.Model
                 return CameraStatusCode.XCalibrationFileError;
             }
             return CameraStatusCode.Ok;
+        }
+
+        private CameraStatusCode WithSensor(string id, Action<Sensor> change)
+        {
+            lock (_lock)
+            {
+                var status = Find(id, out var sensor);
+                if (status == CameraStatusCode.Ok)
+                {
+                    change(sensor);
+                }
+                return status;
+            }
         }
 
         private CameraStatusCode Find(string id, out Sensor sensor)
