@@ -61,6 +61,20 @@ namespace FieldCalibrationTool.Tests
         }
 
         [Fact]
+        public void StartWithTextThatIsNoNumberSaysSo()
+        {
+            using (var ui = new Ui())
+            {
+                var view = Open(ui, ui.File("intensity.dat"));
+                Ui.Type(view, "textBoxPulse", "thirty");
+                Ui.Click(view, "buttonStart");
+
+                Assert.Equal("Filter length, pulse width and gain must be numbers.", Ui.Message("Intensity Calibration"));
+                Assert.True(Ui.On(view, () => Ui.Control(view, "parameters").Enabled));
+            }
+        }
+
+        [Fact]
         public void ClosingWithoutARunReturnsToTheMainWindow()
         {
             using (var ui = new Ui())

@@ -38,9 +38,9 @@ namespace FieldCalibrationTool.Tests
         }
 
         [Fact]
-        public void TitleNamesTheSensor()
+        public void TitleNamesTheSensorWhenStartedFromAnotherFolder()
         {
-            using (var ui = new Ui())
+            using (var ui = new Ui(fromElsewhere: true))
             {
                 var version = typeof(OblaRa.FsApiNet.Model.FsApi).Assembly.GetName().Version.ToString(3);
                 Ui.Until(() => Ui.On(ui.Main, () => ui.Main.Text).Contains("S/N"), "no title");
@@ -123,6 +123,23 @@ namespace FieldCalibrationTool.Tests
 
                 var results = Calibrate(ui, File.ReadAllText(ui.File("corrected.dat")));
                 Assert.InRange(Value(results, "Measured groove height"), 99, 101);
+            }
+        }
+
+        [Fact]
+        public void SaveAfterAFailedCalibrationSaysItFailed()
+        {
+            using (var ui = new Ui())
+            {
+                Calibrate(ui);
+                Ui.Click(ui.Main, "buttonStartCalibration");
+                Ui.Setup("Field calibration setup", ui.File("missing.dat"), "");
+                Ui.Message("Calibrating sensor");
+
+                Ui.Click(ui.Main, "buttonSaveCalibration");
+                Ui.SaveAs("Save the Z calibration file", "corrected.dat");
+                Assert.Equal("Saving the calibration failed.\n\nError code UnexpectedError", Ui.Message("Saving calibration"));
+                Assert.False(File.Exists(ui.File("corrected.dat")));
             }
         }
 

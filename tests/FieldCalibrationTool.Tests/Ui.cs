@@ -26,22 +26,23 @@ namespace FieldCalibrationTool.Tests
         public static string Reports => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reports");
 
         /// <summary>
-        /// Starts the tool; answer answers the windows that open before the main one.
+        /// Starts the tool, from its own folder or from another; answer answers the windows that
+        /// open before the main one.
         /// </summary>
-        public Ui(Action<Ui> answer = null)
+        public Ui(Action<Ui> answer = null, bool fromElsewhere = false)
         {
             // The presenter of an earlier start saves the settings from its finalizer: it runs now,
             // so that it does not write them at the same time as this start.
             GC.Collect();
             GC.WaitForPendingFinalizers();
-            // The tool loads FsApiNet.dll from the current folder, as when started from its own.
-            Directory.SetCurrentDirectory(AppDomain.CurrentDomain.BaseDirectory);
             // Reports of earlier tests would pass for this one's.
             if (Directory.Exists(Reports))
             {
                 Directory.Delete(Reports, true);
             }
             Directory.CreateDirectory(Folder);
+            // Started from its own folder, as the README starts it, the tool writes Reports there.
+            Directory.SetCurrentDirectory(fromElsewhere ? Folder : AppDomain.CurrentDomain.BaseDirectory);
             _thread = new Thread(() => typeof(MainView).Assembly.EntryPoint.Invoke(null, null)) { IsBackground = true };
             _thread.SetApartmentState(ApartmentState.STA);
             _thread.Start();

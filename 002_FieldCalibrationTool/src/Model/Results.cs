@@ -100,19 +100,30 @@ namespace FieldCalibrationTool.Model
                 // = 600.
                 int height = (int)rawImageBytes / CameraWidth;
 
-                //Create the bitmap object using the constructor which accepts an unsafe pointer
-                Image img = new Bitmap(CameraWidth, height, CameraWidth, PixelFormat.Format8bppIndexed, Marshal.UnsafeAddrOfPinnedArrayElement(rawImage, 0));
+                // The array is pinned while the bitmap reads from it, so the garbage collector
+                // cannot move it.
+                GCHandle pinned = GCHandle.Alloc(rawImage, GCHandleType.Pinned);
+                try
+                {
+                    //Create the bitmap object using the constructor which accepts an unsafe pointer
+                    using (Image img = new Bitmap(CameraWidth, height, CameraWidth, PixelFormat.Format8bppIndexed, pinned.AddrOfPinnedObject()))
+                    {
+                        ColorPalette pal = img.Palette;
 
-                ColorPalette pal = img.Palette;
-
-                // Fills the 8-bit palette with a grey ramp so that each byte value shows as its
-                // own grey level.
-                for (int y = 0; y < pal.Entries.Length; y++)
-                    pal.Entries[y] = Color.FromArgb(255, y, y, y);
-                img.Palette = pal;
-                // The image is saved next to the CSV with the same base name and a .GIF extension.
-                string newpath = Path.ChangeExtension(path, "GIF");
-                img.Save(newpath, ImageFormat.Gif);
+                        // Fills the 8-bit palette with a grey ramp so that each byte value shows
+                        // as its own grey level.
+                        for (int y = 0; y < pal.Entries.Length; y++)
+                            pal.Entries[y] = Color.FromArgb(255, y, y, y);
+                        img.Palette = pal;
+                        // The image is saved next to the CSV with the same base name and a .GIF extension.
+                        string newpath = Path.ChangeExtension(path, "GIF");
+                        img.Save(newpath, ImageFormat.Gif);
+                    }
+                }
+                finally
+                {
+                    pinned.Free();
+                }
 
             }
 

@@ -133,7 +133,7 @@ namespace FieldCalibrationTool.Presenter
                     CalibrationResults.SerialNumber = "N/A";
                     CalibrationResults.CameraMac = "N/A";
                     CalibrationResults.DeviceVersion = "N/A";
-                    return (status == CameraStatusCode.Success);
+                    return false;
                 }
 
                 cameraId = foundCameras.First();
@@ -381,7 +381,11 @@ namespace FieldCalibrationTool.Presenter
 
             if (dialog.ShowDialog() == DialogResult.OK)
             {
-                _camera.FieldCalibrationSave(cameraId, dialog.FileName);
+                var status = _camera.FieldCalibrationSave(cameraId, dialog.FileName);
+                if (status != CameraStatusCode.Success)
+                {
+                    imainView.ShowMessage(string.Format("Saving the calibration failed.\n\nError code {0}", status), "Saving calibration");
+                }
             }
         }
 
@@ -425,9 +429,9 @@ namespace FieldCalibrationTool.Presenter
         }
         public void UpdateFsSystemInfo()
         {
-            // The version shown as the tool version is taken from the FsApiNet.dll version,
-            // formatted as Major.Minor.Build, for example 3.2.1.
-            Assembly fsAPi = Assembly.LoadFrom("FsApiNet.dll");
+            // The version shown as the tool version is taken from the FsApiNet.dll beside the
+            // tool, whatever the current folder, formatted as Major.Minor.Build, for example 3.2.1.
+            Assembly fsAPi = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FsApiNet.dll"));
             AssemblyName fsAPiName = fsAPi.GetName();
             Version fsAPiversion = fsAPiName.Version;
 

@@ -47,14 +47,19 @@ namespace FieldCalibrationTool.View
 
         private void start_Click_1(object sender, EventArgs e)
         {
-            // Convert throws on non-numeric text here, before any parameter is sent to the camera.
-            var filterLength = Convert.ToInt32(comboBoxFilter.Text);
+            // Text that is no number is refused here, before any parameter is sent to the camera.
+            if (!int.TryParse(comboBoxFilter.Text, out var filterLength) ||
+                !double.TryParse(textBoxPulse.Text, out var pulse) ||
+                !double.TryParse(textBoxGain.Text, out var gain))
+            {
+                MessageBox.Show(@"Filter length, pulse width and gain must be numbers.", @"Intensity Calibration",
+                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
             _camera.SetParameter(_cameraId, "peak_average_intensity_filter_length", filterLength);
 
-            var pulse = Convert.ToDouble(textBoxPulse.Text);
             _camera.SetParameter(_cameraId, "reg_pulse_width_float", pulse);
 
-            var gain = Convert.ToDouble(textBoxGain.Text);
             // Gain below 0.05 is raised to 0.05; a typed 0 or negative value is sent as 0.05.
             if (gain < 0.05)
             {
