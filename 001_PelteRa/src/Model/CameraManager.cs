@@ -101,20 +101,20 @@ namespace PelteRa.Model
 
       foreach (var cameraId in CameraIds)
       {
-        // An empty id ends the loop with return, so the sleep and the final Close of the SDK are
-        // skipped for all remaining sensors.
+        // An empty id is skipped; the remaining sensors are still stopped and the SDK closed.
         if (string.IsNullOrEmpty(cameraId))
         {
-          return;
+          continue;
         }
 
         _camera.StopGrabbing(cameraId);
         _camera.RemoveLineCallback(cameraId);
       }
 
-      // The pause lets callbacks already in progress finish before the SDK is closed.
+      // The pause lets callbacks already in progress finish before the SDK is closed; before
+      // InitializeCameras there is no SDK to close.
       Thread.Sleep(500);
-      _camera.Close();
+      _camera?.Close();
     }
 
     /// <summary>

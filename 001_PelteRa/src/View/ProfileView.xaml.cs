@@ -88,8 +88,8 @@ namespace PelteRa.View
         }
 
         /// <summary>
-        /// Ignored until the Loaded event has fired, so profiles arriving before the control is on
-        /// screen are dropped.
+        /// Ignored while the control is not loaded, so profiles arriving before the control is on
+        /// screen, or after it left, are dropped.
         /// </summary>
         public void SetProfile(List<ProfileViewModel.ProfileInfo> profiles)
         {
@@ -100,19 +100,19 @@ namespace PelteRa.View
             {
                 _profiles.Clear();
 
-                // Null entries are skipped, so positions in _profiles no longer match layer
-                // numbers once any layer has no profile yet.
+                // A layer with no profile yet stays as a null entry, so positions in _profiles
+                // match layer numbers and each layer keeps its own series.
                 foreach (var profileInfo in profiles)
                 {
+                    _profiles.Add(profileInfo.Profile);
                     if (profileInfo.Profile != null)
                     {
-                        _profiles.Add(profileInfo.Profile);
                         CameraId = profileInfo.Profile.CameraId;
                     }
                 }
 
-                // The poll timer is created once, on the first accepted call; later calls only
-                // replace the profile list.
+                // The poll timer is created on the first accepted call, and again after an unload
+                // released it; later calls only replace the profile list.
                 if (_pollTimer != null)
                     return;
 
@@ -127,8 +127,9 @@ namespace PelteRa.View
         private void OnPollProfiles(object sender, EventArgs e)
         {
             // The timer is disabled while a tick is being handled so ticks do not pile up; it is
-            // re-enabled after the redraw has been queued.
-            _pollTimer.Enabled = false;
+            // re-enabled after the redraw has been queued, unless an unload released it.
+            var timer = (Timer)sender;
+            timer.Enabled = false;
 
             var profiles = new List<Profile>();
             // The list is copied under the lock so SetProfile can keep replacing it while the
@@ -144,7 +145,11 @@ namespace PelteRa.View
             if (profiles.Count > 0)
                 ShowProfile(profiles);
 
-            _pollTimer.Enabled = true;
+            lock (_profileLock)
+            {
+                if (timer == _pollTimer)
+                    timer.Enabled = true;
+            }
         }
 
         private void ShowProfile(List<Profile> profiles)
@@ -207,6 +212,20 @@ namespace PelteRa.View
         private void ProfileViewOnLoaded(object sender, RoutedEventArgs e)
         {
             _loaded = true;
+        }
+
+        /// <summary>
+        /// Stops and releases the poll timer when the view leaves the screen; profiles are ignored
+        /// until it is loaded again.
+        /// </summary>
+        private void ProfileViewOnUnloaded(object sender, RoutedEventArgs e)
+        {
+            _loaded = false;
+            lock (_profileLock)
+            {
+                _pollTimer?.Dispose();
+                _pollTimer = null;
+            }
         }
 
         private bool ControlIsAvailable()

@@ -156,9 +156,9 @@ namespace PelteRa.ViewModel
       var idx = 1;
       foreach (var cameraStatus in _camera.CameraStatuses)
       {
-        // This shows the error dialog a second time for a failed sensor, since
-        // OpenCameraConnection already checked every status once.
-        if (CheckCameraInitializeError(cameraStatus.Key, cameraStatus.Value))
+        // OpenCameraConnection already showed the error dialog of each failed sensor, so only the
+        // status is checked here.
+        if (cameraStatus.Value == CameraStatusCode.Ok)
         {
           if (!Settings.Instance.WindowSettings.ContainsKey(cameraStatus.Key))
           {
@@ -227,8 +227,8 @@ namespace PelteRa.ViewModel
 
       foreach (var cameraStatus in _camera.CameraStatuses)
       {
-        // Each failing sensor gets its dialog here on the worker thread; the return value is
-        // ignored and the check is repeated when the views are built.
+        // Each failing sensor gets its dialog here on the worker thread; the views are built later
+        // for the sensors whose status is Ok.
         CheckCameraInitializeError(cameraStatus.Key, cameraStatus.Value);
       }
     }
@@ -241,8 +241,8 @@ namespace PelteRa.ViewModel
     /// <returns>true, if the camera was initialized successfully</returns>
     private bool CheckCameraInitializeError(string id, CameraStatusCode status)
     {
-      // Every case except Ok returns false; only the last group also closes the whole camera
-      // connection, which stops every sensor, not just this one.
+      // Every case except Ok returns false; only the last group also stops grabbing on this
+      // sensor, and the other sensors go on.
       switch (status)
       {
         case CameraStatusCode.Ok:
@@ -275,9 +275,7 @@ namespace PelteRa.ViewModel
         case CameraStatusCode.CameraBusy:
         case CameraStatusCode.UnknownError:
           MessageBox.Show($"Could not initialize camera {id}.\n\nError code {status}", "Initialize sensor");
-          // Close sets the exit flag, which stops the queue thread, so profiles from any other
-          // sensor are no longer delivered after this.
-          _camera.Close();
+          _camera.StopGrabbing(id, 0);
           return false;
       }
 

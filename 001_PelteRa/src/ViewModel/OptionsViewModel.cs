@@ -99,15 +99,15 @@ namespace PelteRa.ViewModel
                         {
                             var trimChars = new[] { ' ', ',' };
                             var value = line.Trim();
-                            // The first 15 characters of the trimmed line are dropped, then spaces
-                            // and commas are trimmed, leaving the value text; a line of 15 or
-                            // fewer characters gives an empty string, which fails to parse.
-                            value = value.Length > 15 ? value.Substring(15).Trim(trimChars) : "";
+                            // The value is the text after the key, up to the next comma or brace,
+                            // with spaces and commas trimmed, whether or not a space follows the
+                            // colon; a key with no value gives an empty string, which fails to parse.
+                            value = value.Substring(value.IndexOf("\"sensor_type\":") + 14).Split(',', '}')[0].Trim(trimChars);
                             var result = int.TryParse(value, out int v);
-                            // Dictionary.Add throws if two files share a name without extension,
-                            // or if one file holds two matching lines.
+                            // A later file of the same name without extension, or a later matching
+                            // line, replaces the earlier value.
                             if (result)
-                                _recipes.Add(Path.GetFileNameWithoutExtension(filename), value);
+                                _recipes[Path.GetFileNameWithoutExtension(filename)] = value;
                         }
                     }
                 }
