@@ -429,9 +429,9 @@ namespace FieldCalibrationTool.Presenter
         }
         public void UpdateFsSystemInfo()
         {
-            // The version shown as the tool version is taken from the FsApiNet.dll beside the
-            // tool, whatever the current folder, formatted as Major.Minor.Build, for example 3.2.1.
-            Assembly fsAPi = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FsApiNet.dll"));
+            // The version shown as the tool version is taken from the FsApiNet.dll the tool runs
+            // with, whatever the current folder, formatted as Major.Minor.Build, for example 3.2.1.
+            Assembly fsAPi = typeof(FsApi).Assembly;
             AssemblyName fsAPiName = fsAPi.GetName();
             Version fsAPiversion = fsAPiName.Version;
 
