@@ -104,7 +104,7 @@ namespace FieldCalibrationTool.Presenter
             if (cameraId != null && _camera.IsConnected(cameraId) == CameraStatusCode.Success)
             {
                 _camera.Close();
-            };
+            }
 
             List<string> foundCameras = null;
             int numberCamerasFound;
@@ -128,7 +128,7 @@ namespace FieldCalibrationTool.Presenter
                 if (numberCamerasFound == 0)
                 {
                     _camera.Close();
-                    imainView.ShowMessage(string.Format("Camera was not found."), "Initialize sensor");
+                    imainView.ShowMessage("Camera was not found.", "Initialize sensor");
                     Cursor.Current = Cursors.Default;
                     CalibrationResults.SerialNumber = "N/A";
                     CalibrationResults.CameraMac = "N/A";
@@ -251,8 +251,8 @@ namespace FieldCalibrationTool.Presenter
 
             // The setup dialog is handed over so the intensity view can read the chosen file paths
             // from it.
-            IntensityCalibrationView intesityview = new IntensityCalibrationView(_camera, cameraId, setupview);
-            intesityview.ShowDialog();
+            IntensityCalibrationView intensityview = new IntensityCalibrationView(_camera, cameraId, setupview);
+            intensityview.ShowDialog();
         }
 
 
@@ -419,10 +419,10 @@ namespace FieldCalibrationTool.Presenter
         {
             foreach (String filePath in Directory.GetFiles(pathReport))
             {
-                string fileName = System.IO.Path.GetFileName(filePath);
+                string fileName = Path.GetFileName(filePath);
                 if (fileName != null)
                 {
-                    string destFile = System.IO.Path.Combine(path, fileName);
+                    string destFile = Path.Combine(path, fileName);
                     File.Copy(filePath, destFile, true);
                 }
             }
@@ -431,11 +431,11 @@ namespace FieldCalibrationTool.Presenter
         {
             // The version shown as the tool version is taken from the FsApiNet.dll the tool runs
             // with, whatever the current folder, formatted as Major.Minor.Build, for example 3.2.1.
-            Assembly fsAPi = typeof(FsApi).Assembly;
-            AssemblyName fsAPiName = fsAPi.GetName();
-            Version fsAPiversion = fsAPiName.Version;
+            Assembly fsApi = typeof(FsApi).Assembly;
+            AssemblyName fsApiName = fsApi.GetName();
+            Version fsApiVersion = fsApiName.Version;
 
-            CalibrationResults.SoftwareVersion = String.Format("{0}.{1}.{2}", fsAPiversion.Major, fsAPiversion.Minor, fsAPiversion.Build);
+            CalibrationResults.SoftwareVersion = String.Format("{0}.{1}.{2}", fsApiVersion.Major, fsApiVersion.Minor, fsApiVersion.Build);
             FsSystemInfo = "Field Calibration Tool v. " + CalibrationResults.SoftwareVersion;
 
             if (CalibrationResults.DeviceVersion != null)

@@ -2,8 +2,8 @@ using OblaRa.FsApiNet.Model;
 
 namespace FieldCalibrationTool.View
 {
-    public delegate void StartCalibartionHandler();
-    public delegate void OnStartIntensityCalibration();
+    public delegate void StartCalibrationHandler();
+    public delegate void StartIntensityCalibrationHandler();
     public delegate void SaveCalibrationHandler();
     public delegate void CreateReportHandler();
     public delegate void CopyReportsHandler(string path);
@@ -17,8 +17,8 @@ namespace FieldCalibrationTool.View
     {
         #region Events
 
-        event StartCalibartionHandler OnStartCalibration;
-        event OnStartIntensityCalibration OnStartIntensityCalibration;
+        event StartCalibrationHandler OnStartCalibration;
+        event StartIntensityCalibrationHandler OnStartIntensityCalibration;
 
         event SaveCalibrationHandler OnSaveCalibration;
 

@@ -11,8 +11,8 @@ namespace FieldCalibrationTool.View
     /// </summary>
     public partial class MainView : Form, IMainView
     {
-        public event StartCalibartionHandler OnStartCalibration;
-        public event OnStartIntensityCalibration OnStartIntensityCalibration;
+        public event StartCalibrationHandler OnStartCalibration;
+        public event StartIntensityCalibrationHandler OnStartIntensityCalibration;
         public event SaveCalibrationHandler OnSaveCalibration;
         public event CreateReportHandler OnCreateReport;
         public event CopyReportsHandler OnCopyReports;
