@@ -164,7 +164,7 @@ namespace PelteRa.Model
     private CameraStatusCode InitializeCamera(string id)
     {
 
-      int layersToProcess;
+      int sensorDataInFlash;
       var calibrationError = CameraStatusCode.CalibrationFileOpenError;
       var calibrationErrorX = CameraStatusCode.CalibrationFileOpenError;
 
@@ -188,7 +188,7 @@ namespace PelteRa.Model
 
 
       // Read camera static recipe values
-      statusCode = _camera.GetParameter(id, "sensor_data_in_flash", out layersToProcess);
+      statusCode = _camera.GetParameter(id, "sensor_data_in_flash", out sensorDataInFlash);
       if (statusCode != CameraStatusCode.Ok)
       {
         return statusCode;
@@ -199,7 +199,7 @@ namespace PelteRa.Model
 
       // Z Calibration selection
       // We have either file in flash or we set calibration files from program setup
-      if (layersToProcess == 1)
+      if (sensorDataInFlash == 1)
       {
         // A null file name selects calibration stored in the sensor flash; if flash data is not
         // reported, both errors stay at their initial non-Ok value and the fixed files below are
@@ -310,12 +310,11 @@ namespace PelteRa.Model
     /// <returns>0 if success, NotModified if grabbing already started, error code if error</returns>
     public int StartGrabbing(string id, int timeToSleep)
     {
-      int status;
       // Check if grabbing already. Starting grabbing is ignored if already grabbing.
-      status = (int)this._camera.GetParameter(id, "grabbing", out var grabbing);
+      var status = (int)_camera.GetParameter(id, "grabbing", out var grabbing);
       if (timeToSleep > 0)
       {
-        System.Threading.Thread.Sleep(timeToSleep);
+        Thread.Sleep(timeToSleep);
       }
       if (status != 0)
       {
@@ -353,9 +352,8 @@ namespace PelteRa.Model
 
     public int StopGrabbing(string id, int timeToSleep)
     {
-      int status;
       // Check grabbing before calling stop. Stopping grabbing is ignored if not grabbing.
-      status = (int)_camera.GetParameter(id, "grabbing", out int grabbing);
+      var status = (int)_camera.GetParameter(id, "grabbing", out int grabbing);
       if (status != 0)
       {
         return status;
@@ -372,7 +370,7 @@ namespace PelteRa.Model
       // command.
       if (timeToSleep > 0)
       {
-        System.Threading.Thread.Sleep(timeToSleep);
+        Thread.Sleep(timeToSleep);
       }
 
       return status;
@@ -584,6 +582,6 @@ namespace PelteRa.Model
       }
     }
 
+    #endregion
   }
-  #endregion
 }

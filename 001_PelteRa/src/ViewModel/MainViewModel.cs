@@ -29,10 +29,7 @@ namespace PelteRa.ViewModel
     [NotifyPropertyChangedInvocator]
     protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
     {
-      // The handler is copied to a local first so that a subscriber removed on another thread
-      // between the null check and the call cannot cause a null reference.
-      var handler = PropertyChanged;
-      handler?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+      PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
     }
 
     #region Public fields

@@ -103,10 +103,9 @@ namespace PelteRa.ViewModel
                             // with spaces and commas trimmed, whether or not a space follows the
                             // colon; a key with no value gives an empty string, which fails to parse.
                             value = value.Substring(value.IndexOf("\"sensor_type\":") + 14).Split(',', '}')[0].Trim(trimChars);
-                            var result = int.TryParse(value, out int v);
                             // A later file of the same name without extension, or a later matching
                             // line, replaces the earlier value.
-                            if (result)
+                            if (int.TryParse(value, out _))
                                 _recipes[Path.GetFileNameWithoutExtension(filename)] = value;
                         }
                     }
@@ -129,7 +128,7 @@ namespace PelteRa.ViewModel
         {
             if ( _recipes.Count == 0 )
                 return new List<string>();
-            return _recipes.Where(recipe => recipe.Value == sensorType).ToDictionary(x => x.Key, x => x.Value).Keys.ToList();
+            return _recipes.Where(recipe => recipe.Value == sensorType).Select(recipe => recipe.Key).ToList();
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -13,7 +13,7 @@ namespace PelteRa.ViewModel
     /// </summary>
     public class ProfileViewModel : INotifyPropertyChanged
     {
-        public delegate void LoadRecipeHandler(string recipe, string id, int layer);
+        public delegate void LoadRecipeHandler(string id, string recipe, int layer);
 
         public ProfileView View;
         public readonly int Index;
@@ -66,8 +66,6 @@ namespace PelteRa.ViewModel
                 var w = Settings.Instance.WindowSettings[_cameraId];
                 _optionsViewModel.SelectedLayer = w.Layers;
                 _optionsViewModel.SelectedRecipe = w.Recipe;
-                // The arguments are passed as (camera id, recipe), while the handler names them
-                // (recipe, id).
                 LoadRecipeEvent?.Invoke(_cameraId, _optionsViewModel.SelectedRecipe, _optionsViewModel.SelectedLayer);
             }
             OnPropertyChanged(nameof(IsCanvasVisible));
