@@ -7,7 +7,7 @@ using Xunit;
 namespace FieldCalibrationTool.Tests
 {
     /// <summary>
-    /// Job 6 through the real main window, presenter and IntensityCalibrationView.
+    /// The intensity calibration through the real main window, presenter and IntensityCalibrationView.
     /// </summary>
     public class IntensityCalibrationTests
     {

@@ -7,7 +7,8 @@ using Xunit;
 namespace FieldCalibrationTool.Tests
 {
     /// <summary>
-    /// Jobs 1 to 5 through the real main window and presenter, as Program.Main joins them.
+    /// Start, field calibration, saving, reports and copying through the real main window and presenter,
+    /// as Program.Main joins them.
     /// </summary>
     public class MainWindowTests
     {
