@@ -19,6 +19,7 @@ namespace PelteRa.ViewModel
         private int _selectedLayer;
         private ICommand _closeCommand;
         private const string RecipeFolder = @"C:\OblaRa\SDK Recipes\";
+        private const string SensorTypeKey = "\"sensor_type\":";
         private readonly Dictionary<string, string> _recipes = new Dictionary<string, string>();
         public OptionsView View;
 
@@ -95,14 +96,14 @@ namespace PelteRa.ViewModel
                     var lines = File.ReadAllLines(filename);
                     foreach (var line in lines)
                     {
-                        if (line.Contains("\"sensor_type\":"))
+                        if (line.Contains(SensorTypeKey))
                         {
                             var trimChars = new[] { ' ', ',' };
                             var value = line.Trim();
                             // The value is the text after the key, up to the next comma or brace,
                             // with spaces and commas trimmed, whether or not a space follows the
                             // colon; a key with no value gives an empty string, which fails to parse.
-                            value = value.Substring(value.IndexOf("\"sensor_type\":") + 14).Split(',', '}')[0].Trim(trimChars);
+                            value = value.Substring(value.IndexOf(SensorTypeKey) + SensorTypeKey.Length).Split(',', '}')[0].Trim(trimChars);
                             // A later file of the same name without extension, or a later matching
                             // line, replaces the earlier value.
                             if (int.TryParse(value, out _))
